@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class DiceRoller : MonoBehaviour
+{
+   public Text text;
+   public int amount;
+   public int sides;
+   public InputField amountIn;
+   public InputField sidesIn;
+   void Start()
+   {
+        InputField amount = amountIn.GetComponent<InputField>();
+        InputField sides = sidesIn.GetComponent<InputField>();
+        var submitAmount = new InputField.SubmitEvent();
+        var submitSides = new InputField.SubmitEvent();
+        submitAmount.AddListener(SubmitAmount);
+        submitSides.AddListener(SubmitSides);
+        amount.onEndEdit = submitAmount;
+        sides.onEndEdit = submitSides;
+   }
+   void SubmitAmount(string value)
+    {
+        this.amount = int.Parse(value);
+    }
+    void SubmitSides(string value)
+    {
+        this.sides = int.Parse(value);
+    }
+   public void Roll()
+   {
+        int result = 0;
+        for(int i = 0; i < amount; i++) result += Random.Range(0, sides) + 1;
+        text.text = result.ToString();
+   }
+}
