@@ -10,7 +10,7 @@ public class Tutorial : MonoBehaviour
     public Image image;
     public GameObject prevButton;
     public GameObject nextButton;
-    public Sprite[] images = new Sprite[4];
+    public Sprite[] images = new Sprite[5];
 
     // Start is called before the first frame update
     void Start()
