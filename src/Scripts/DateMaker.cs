@@ -296,6 +296,7 @@ public class DateMaker : MonoBehaviour
         }
         date.text = container.day + dayString() + monthString() + ", " + container.year + "\n" + zeroConverter(container.hour) + ":" + zeroConverter(container.minute) + ":" + zeroConverter(container.second);
 
+        holiday.text = "";
         if(container.day == 30 && container.calendar == 0)
         {
             if(container.month == 1) holiday.text = "People are celebrating Midwinter";
