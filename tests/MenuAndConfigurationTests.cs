@@ -67,13 +67,15 @@ public class MenuAndConfigurationTests
         s.Do("press Esc", "click configuration", "click yes", "click reset-total", "press Esc", "click main-menu");
         s.Do("click configuration", "click start", "toggle imperial");
         Assert.Equal("on", s.Screen.Split('\n').Single(l => l.StartsWith("imperial:")).Split(' ')[1]);
-        s.Begin(2, (1, "1"), (2, "2"), (3, "3"), (4, "5"), (5, "1"), (6, "1492"), (7, "15"), (12, "4"));
+        s.Begin(2, (1, "1"), (2, "2"), (3, "3"), (4, "5"), (5, "1"), (6, "1492"), (7, "15"), (10, "100"), (12, "4"));
         Assert.Equal("5th of January, 1492\n03:02:01", s.Text("date"));
         Assert.Equal("Full Moon", s.Text("moon"));
         Assert.Equal("Total time travelled: 0 years, 0 months, 0 days, 0 hours, 0 minutes, and 0 seconds.", s.Text("total"));
         Assert.Contains("°f", s.Text("weather"));
         Assert.Equal("Party needs to use 4 rations of food and 4 gallons of water.", s.Text("food"));
         Assert.Equal(2, s.Script<MainContainer>().calendar);
+        for (int day = 0; day < 10; day++, s.Press("Y"))
+            Assert.InRange(int.Parse(Regex.Match(s.Text("weather"), @"Humidity is: (\d+)%").Groups[1].Value), 42, 100);
         s.Do("press Esc", "click configuration", "click no", "click start");
         Assert.Equal("calendar: 2 Gregorian", s.Screen.Split('\n').Single(l => l.StartsWith("calendar:")));
     }

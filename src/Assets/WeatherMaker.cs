@@ -950,7 +950,7 @@ public class WeatherMaker : MonoBehaviour
         //Humidity
         if (beginning)
         {
-            container.humidity = Mathf.Clamp(Mathf.RoundToInt(((Random.Range(humidity - 15, humidity + 15) + PlayerPrefs.GetFloat("humidity_starter")) / 2) + (100 - (20 * container.visibility))), 0, 100);
+            container.humidity = Mathf.Clamp(Mathf.RoundToInt(((Random.Range(humidity - 15, humidity + 15) + PlayerPrefs.GetInt("humidity")) / 2f) + (100 - (20 * container.visibility))), 0, 100);
         }
 
         if (container.fall == 1 || container.fall == 2 || container.fall == 7 || container.fall == 8)
