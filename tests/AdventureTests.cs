@@ -187,8 +187,7 @@ public class AdventureTests
     public void SunriseAndSunsetStepTowardNextMonth()
     {
         using var s = new Session();
-        s.Do("click configuration", "click day-hours", "type 1 4", "type 2 5", "click day-minutes", "type 1 30", "type 2 0",
-            "press Esc", "click main-menu");
+        s.Configure("click day-hours", "type 1 4", "type 2 5", "click day-minutes", "type 1 30", "type 2 0");
         s.Begin(0, (4, "1"), (5, "1"), (6, "1493"));
         Assert.Equal("Sunrise is on 07:30\nSunset is on 16:30", s.Text("sun"));
         s.Press("Y");
@@ -203,8 +202,8 @@ public class AdventureTests
     public void WeatherFollowsTheMonthsClimateAndEvents()
     {
         using var s = new Session();
-        s.Do("click configuration", "click min-temperature", "type 1 -60", "type 2 60", "click max-temperature", "type 1 -50", "type 2 70",
-            "click random-events", "type 10 360", "press Esc", "click main-menu");
+        s.Configure("click min-temperature", "type 1 -60", "type 2 60", "click max-temperature", "type 1 -50", "type 2 70",
+            "click random-events", "type 10 360");
         s.Begin(0, (4, "1"), (5, "1"), (6, "1493"));
         for (int day = 0; day < 3; day++)
         {
@@ -226,8 +225,8 @@ public class AdventureTests
     public void PrecipitationKindFollowsTemperature()
     {
         using var s = new Session();
-        s.Do("click configuration", "click precipitation", "type 1 30", "type 2 30", "click min-temperature", "type 1 -60", "type 2 60",
-            "click max-temperature", "type 1 -50", "type 2 70", "press Esc", "click main-menu");
+        s.Configure("click precipitation", "type 1 30", "type 2 30", "click min-temperature", "type 1 -60", "type 2 60",
+            "click max-temperature", "type 1 -50", "type 2 70");
         s.Begin(0, (4, "1"), (5, "1"), (6, "1493"));
         var cold = new HashSet<string>();
         for (int day = 0; day < 29; day++)
@@ -250,7 +249,7 @@ public class AdventureTests
     public void ImperialShowsFahrenheitAndMph()
     {
         using var s = new Session();
-        s.Do("click configuration", "click start", "toggle imperial", "press Esc", "click main-menu");
+        s.Configure("click start", "toggle imperial");
         s.Begin(0, (4, "1"), (5, "1"), (6, "1493"));
         for (int day = 0; day < 3; day++)
         {
@@ -269,8 +268,8 @@ public class AdventureTests
     public void TooltipsGiveTheRulesOfTheCurrentWeather()
     {
         using var s = new Session();
-        s.Do("click configuration", "click min-temperature", "type 1 -60", "click max-temperature", "type 1 -50",
-            "click random-events", "type 10 360", "press Esc", "click main-menu");
+        s.Configure("click min-temperature", "type 1 -60", "click max-temperature", "type 1 -50",
+            "click random-events", "type 10 360");
         s.Begin(0, (4, "1"), (5, "1"), (6, "1493"));
         var m = Weather(s);
         s.Do("click temperature");
@@ -311,7 +310,7 @@ public class AdventureTests
     public void EncountersEachHourWhileOutsideFromTheTables()
     {
         using var s = new Session();
-        s.Do("click configuration", "click encounters", "press Esc", "click main-menu");
+        s.Configure("click encounters");
         s.Begin(0, (4, "1"), (5, "1"), (6, "1493"));
         s.Do("toggle outside", "toggle travelling");
         string[] structures = Table("struct_encounter_", 4).Concat(Table("struct_encounter_w_", 16)).Concat(Table("struct_encounter_m_", 15)).ToArray();
@@ -360,7 +359,7 @@ public class AdventureTests
     public void WaterDoubledWhenTheLowIsHot()
     {
         using var s = new Session();
-        s.Do("click configuration", "click min-temperature", "type 1 60", "click max-temperature", "type 1 70", "press Esc", "click main-menu");
+        s.Configure("click min-temperature", "type 1 60", "click max-temperature", "type 1 70");
         s.Begin(0, (4, "1"), (5, "1"), (6, "1493"), (12, "4"));
         Assert.Equal("Party needs to use 4 rations of food and 8 gallons of water.", s.Text("food"));
         s.Do("press C", "press C");

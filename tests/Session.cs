@@ -37,6 +37,10 @@ public sealed class Session : IDisposable
         Scenes.Boot(prefs);
     }
 
+    /// <summary>From the main menu: these commands in the configuration, then back to the main menu.</summary>
+    public string Configure(params string[] commands) =>
+        Do(new[] { "click configuration" }.Concat(commands).Concat(new[] { "press Esc", "click main-menu" }).ToArray());
+
     /// <summary>From the main menu: campaign start (tab 7 field, value), then Adventure, loading it.</summary>
     public string Begin(int calendar, params (int field, string value)[] start)
     {
