@@ -16,14 +16,9 @@ public static class Driver
         string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         string error = words.Length == 0 ? null : words.Length < 2 ? Help : Act(words);
         Engine.Frame();
-        // as Unity's player runs frames between a person's inputs: idle frames until the screen is still
-        for (int i = 0; i < 60 && !Engine.Quit; i++)
-        {
-            string before = Screen();
+        // as Unity's player runs frames between a person's inputs: half a second of idle frames
+        for (int i = 0; i < 30 && !Engine.Quit; i++)
             Engine.Frame();
-            if (Screen() == before)
-                break;
-        }
         return (error == null ? "" : error + "\n") + Screen();
     }
 

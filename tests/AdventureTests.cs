@@ -162,6 +162,8 @@ public class AdventureTests
         s.Press("Y");
         Assert.Equal("Waning Gibbous", s.Text("moon"));
         Assert.Same(moon.moonSprites[5], moon.moonImage.sprite);
+        s.Press("I", 2);
+        Assert.Equal("Waning Crescent", s.Text("moon"));
     }
 
     [Fact]
