@@ -77,6 +77,11 @@ public class AdventureTests
             s.Press("U", 6);
             s.Press("Y", 30);
             Assert.Equal("1st of Highsun, 1493", DateLine(s));
+            // a leap year reached past Highsun's 2nd day still rolls over after December
+            s.Press("I", 3);
+            s.Press("U", 4);
+            s.Press("Y", 30);
+            Assert.Equal("1st of Deepwinter, 1497", DateLine(s));
         }
         using (var s = new Session())
         {
@@ -96,6 +101,18 @@ public class AdventureTests
             s.Press("U");
             s.Press("Y", 29);
             Assert.Equal("1st of The Worm Moon, 1493", DateLine(s));
+            // an even year reached past the Worm Moon's 2nd day still rolls over after the last month
+            s.Press("I");
+            s.Press("U", 9);
+            s.Press("Y", 29);
+            Assert.Equal("1st of The Wolf Moon, 1495", DateLine(s));
+        }
+        using (var s = new Session())
+        {
+            // a campaign started in a year divisible by four has its Blue Moon
+            s.Begin(1, (4, "1"), (5, "2"), (6, "1492"));
+            s.Press("Y", 29);
+            Assert.Equal("1st of The Blue Moon, 1492", DateLine(s));
         }
         using (var s = new Session())
         {

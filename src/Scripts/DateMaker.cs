@@ -9,7 +9,7 @@ public class DateMaker : MonoBehaviour
     void Start()
     {
         if(container.year % 4 == 0) container.isYearFour = true; 
-        else if(container.year % 2 == 0) container.isYearTwo = true;
+        if(container.year % 2 == 0) container.isYearTwo = true;
         else
         {
             container.isYearTwo = false;
@@ -159,7 +159,7 @@ public class DateMaker : MonoBehaviour
                 if(container.year % 2 == 0) container.isYearTwo = true;
                 else container.isYearTwo = false;
             }
-            if(container.month == 8 && container.day == 2 && container.isYearFour) container.isYearFour = false;
+            if((container.month == 8 && container.day >= 2 || container.month > 8 && container.month <= 12) && container.isYearFour) container.isYearFour = false;
         }
         else if(container.calendar == 1)
         {
@@ -199,7 +199,7 @@ public class DateMaker : MonoBehaviour
                 if(container.year % 2 == 0) container.isYearTwo = true;
                 else container.isYearTwo = false;
             }
-            if(container.month == 3 && container.day == 2 && container.isYearTwo) container.isYearTwo = false;
+            if((container.month == 3 && container.day >= 2 || container.month > 3 && container.month <= 12) && container.isYearTwo) container.isYearTwo = false;
         }
         else if(container.calendar == 2)
         {

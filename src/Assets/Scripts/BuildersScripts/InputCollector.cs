@@ -51,7 +51,9 @@ public class InputCollector : MonoBehaviour
 	case 3: PlayerPrefs.SetInt("hour", int.Parse(value)); break;
 	case 4: PlayerPrefs.SetInt("day", int.Parse(value)); break;
 	case 5: PlayerPrefs.SetInt("month", int.Parse(value)); break;
-	case 6: PlayerPrefs.SetInt("year", int.Parse(value)); break;
+	case 6: PlayerPrefs.SetInt("year", int.Parse(value));
+	PlayerPrefs.SetInt("is_yearfour", int.Parse(value) % 4 == 0 ? 1 : 0);
+	PlayerPrefs.SetInt("is_yeartwo", int.Parse(value) % 2 == 0 ? 1 : 0); break;
 	case 7: PlayerPrefs.SetFloat("moon_day", float.Parse(value, CultureInfo.InvariantCulture)); break;
 	case 8: PlayerPrefs.SetFloat("temperature_min", float.Parse(value, CultureInfo.InvariantCulture)); break;
 	case 9: PlayerPrefs.SetFloat("temperature_max", float.Parse(value, CultureInfo.InvariantCulture)); break;
