@@ -222,7 +222,7 @@ public class AdventureTests
     {
         using var s = new Session();
         s.Configure("click min-temperature", "type 1 -60", "type 2 60", "click max-temperature", "type 1 -50", "type 2 70",
-            "click random-events", "type 10 360");
+            "click random-events", "type 1 360", "type 10 360");
         s.Begin(0, (4, "1"), (5, "1"), (6, "1493"));
         for (int day = 0; day < 3; day++)
         {

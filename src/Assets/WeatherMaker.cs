@@ -642,24 +642,24 @@ public class WeatherMaker : MonoBehaviour
             humidity = Mathf.RoundToInt(Random.Range(0, 30) * humidityChange);
             cloud = generatedClouds(new string[4] { "Cl", "Cc", "Ac", "Sc" });
 
-            if (Mathf.RoundToInt(temperatureChange * 10) / 10 < 1)
+            if (Mathf.RoundToInt(temperatureChange * 10) / 10f < 1)
                 temperatureChange += 0.1f;
-            else if (Mathf.RoundToInt(temperatureChange * 10) / 10 > 1)
+            else if (Mathf.RoundToInt(temperatureChange * 10) / 10f > 1)
                 temperatureChange -= 0.1f;
 
-            if (Mathf.RoundToInt(windChange * 10) / 10 < 1)
+            if (Mathf.RoundToInt(windChange * 10) / 10f < 1)
                 windChange += 0.1f;
-            else if (Mathf.RoundToInt(windChange * 10) / 10 > 1)
+            else if (Mathf.RoundToInt(windChange * 10) / 10f > 1)
                 windChange -= 0.1f;
 
-            if (Mathf.RoundToInt(visibilityChange * 10) / 10 < 1)
+            if (Mathf.RoundToInt(visibilityChange * 10) / 10f < 1)
                 visibilityChange += 0.1f;
-            else if (Mathf.RoundToInt(visibilityChange * 10) / 10 > 1)
+            else if (Mathf.RoundToInt(visibilityChange * 10) / 10f > 1)
                 visibilityChange -= 0.1f;
 
-            if (Mathf.RoundToInt(humidityChange * 10) / 10 < 1)
+            if (Mathf.RoundToInt(humidityChange * 10) / 10f < 1)
                 humidityChange += 0.1f;
-            else if (Mathf.RoundToInt(humidityChange * 10) / 10 > 1)
+            else if (Mathf.RoundToInt(humidityChange * 10) / 10f > 1)
                 humidityChange -= 0.1f;
         }
         else if (bordersWarm() == 3)
@@ -837,7 +837,7 @@ public class WeatherMaker : MonoBehaviour
         randomChance = 0;
         maxRandomChance = 0;
 
-        for (int i = 1; i < 13; randomChance += PlayerPrefs.GetInt("random_chance_" + i), i++)
+        for (int i = 1; i < 13; randomChance = maxRandomChance, i++)
         {
             float chance = PlayerPrefs.GetInt("random_chance_" + i);
 
