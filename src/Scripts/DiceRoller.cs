@@ -9,14 +9,12 @@ public class DiceRoller : MonoBehaviour
    public InputField sidesIn;
    void Start()
    {
-        InputField amount = amountIn.GetComponent<InputField>();
-        InputField sides = sidesIn.GetComponent<InputField>();
         var submitAmount = new InputField.SubmitEvent();
         var submitSides = new InputField.SubmitEvent();
         submitAmount.AddListener(SubmitAmount);
         submitSides.AddListener(SubmitSides);
-        amount.onEndEdit = submitAmount;
-        sides.onEndEdit = submitSides;
+        amountIn.onEndEdit = submitAmount;
+        sidesIn.onEndEdit = submitSides;
    }
    void SubmitAmount(string value)
     {
