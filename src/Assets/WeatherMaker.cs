@@ -94,11 +94,9 @@ public class WeatherMaker : MonoBehaviour
 
     private string generatedClouds(string[] cloudNames)
     {
-        string s;
         int i = Random.Range(0, cloudNames.Length);
 
-        s = cloudNames[i];
-        return s;
+        return cloudNames[i];
     }
 
     private int cloudArray(string cl)
