@@ -35,7 +35,7 @@ public class OptionConfigurer : MonoBehaviour
         }
         
         ChangeID(1);
-        SetCalendar(true);
+        SaveOrLoadToggle(true);
     }
 
     private void DropdownValueChanged()
@@ -149,7 +149,7 @@ public class OptionConfigurer : MonoBehaviour
             }
             amountLeft.GetComponent<MiscInputCollector>().id = id;
             amountLeft.GetComponent<MiscInputCollector>().LoadValues();
-            SetCalendar(true);
+            SaveOrLoadToggle(true);
             switch(id)
             {
                 case 1:
@@ -174,7 +174,7 @@ public class OptionConfigurer : MonoBehaviour
         }
     }
 
-    public void SetCalendar(bool load)
+    public void SaveOrLoadToggle(bool load)
     {
         if(!load)
         {
@@ -258,7 +258,7 @@ public class OptionConfigurer : MonoBehaviour
 
     void Update()
     {
-        SetCalendar(false);
+        SaveOrLoadToggle(false);
         if(Input.GetKeyDown(KeyCode.Escape) && !menu.activeSelf)
         {
             menu.SetActive(true);
@@ -397,14 +397,14 @@ public class OptionConfigurer : MonoBehaviour
         PlayerPrefs.Save();
     }
 
-    public void ReloadValues(int idd)
+    public void ReloadValues(int id)
     {
         InputCollector[] collectors = FindObjectsOfType<InputCollector>();
 
-        foreach (InputCollector j in collectors)
+        foreach (InputCollector collector in collectors)
         {
-            j.primID = idd;
-            j.LoadValues();
+            collector.primID = id;
+            collector.LoadValues();
         }
     }
 

@@ -13,12 +13,12 @@ public class InputCollector : MonoBehaviour
 	{
 		InputField inputField = GetComponent<InputField>();
 		InputField.SubmitEvent se = new InputField.SubmitEvent();
-		se.AddListener(SubmitName);
+		se.AddListener(SubmitValue);
 		inputField.onEndEdit = se;
 		LoadValues();
 	}
 	
-	void SubmitName(string value)
+	void SubmitValue(string value)
 	{
 
 	if(SceneManager.GetActiveScene().buildIndex == 2)

@@ -13,13 +13,13 @@ public class MiscInputCollector : MonoBehaviour
 	{
 		InputField inputField = GetComponent<InputField>();
 		InputField.SubmitEvent se = new InputField.SubmitEvent();
-		se.AddListener(SubmitName);
+		se.AddListener(SubmitValue);
 		inputField.onEndEdit = se;
 
 		LoadValues();
 	}
 	
-	void SubmitName(string value)
+	void SubmitValue(string value)
 	{
 		if(!amount)
 		{
