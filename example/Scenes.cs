@@ -1,4 +1,4 @@
-// Does the Unity editor's part: builds each of the five scenes out of the real scripts, wired as shared/SCENES.md says.
+// Does the Unity editor's part: builds each of the five scenes out of the real scripts, wired as Unity's scenes were.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Jobs 2-11 of shared/JOBS.md, in the Adventure scene, and the rules they rest on.
+// The Adventure scene's tools, and the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Jobs 1 and 12-16 of shared/JOBS.md: the main menu, the configuration scenes and the tutorial.
+// The main menu, the configuration scenes and the tutorial.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
