@@ -41,7 +41,8 @@ public class MenuAndConfigurationTests
             Assert.Equal(tabs[i].button == "random-events" ? "Ethereal Winds:" : "December:", s.Text("12"));
             Assert.False(s.IsShown("13") || s.IsShown("calendar"));
             Assert.Equal(tabs[i].button == "fogginess" ? "50" : "0", s.Field("12").text);
-            s.Do($"type 12 {i + 1}", $"type 1 -{i + 1}");
+            s.Do($"type 12 {i + 1}", $"type 1 -{i + 1}", "type 12 x");
+            Assert.Equal($"{i + 1}", s.Field("12").text);
         }
         s.Do("press Esc", "click main-menu", "click configuration");
         for (int i = 0; i < tabs.Length; i++)
@@ -193,7 +194,8 @@ public class MenuAndConfigurationTests
         Assert.All(Enumerable.Range(1, 16), n => Assert.False(s.Field(n.ToString()).interactable));
         Assert.Equal("", s.Field("1").text);
         Assert.StartsWith("1 is locked", s.Do("type 1 a lich"));
-        s.Do("type entries 2");
+        s.Do("type entries 2", "type entries");
+        Assert.Equal("2", s.Field("entries").text);
         Assert.Equal(("a travelling merchant", "the guards", ""), (s.Field("1").text, s.Field("2").text, s.Field("3").text));
         Assert.True(s.Field("2").interactable);
         Assert.All(Enumerable.Range(3, 14), n => Assert.False(s.Field(n.ToString()).interactable));

@@ -23,6 +23,7 @@ public class InputCollector : MonoBehaviour
 
 	if(SceneManager.GetActiveScene().buildIndex == 2)
 	{
+	try {
 	switch(primID){
 
 	case 1: PlayerPrefs.SetInt("day_lenght_hours_"+secID, int.Parse(value)); break;
@@ -65,6 +66,7 @@ public class InputCollector : MonoBehaviour
 	break;
 
 		}
+	} catch(System.FormatException) { LoadValues(); }
 	}
 
 	if(SceneManager.GetActiveScene().buildIndex == 4)

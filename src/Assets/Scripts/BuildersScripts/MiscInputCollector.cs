@@ -21,6 +21,7 @@ public class MiscInputCollector : MonoBehaviour
 	
 	void SubmitValue(string value)
 	{
+		try {
 		if(!amount)
 		{
 		if(structural) PlayerPrefs.SetInt("str_enc_hours", int.Parse(value));
@@ -34,6 +35,7 @@ public class MiscInputCollector : MonoBehaviour
 		PlayerPrefs.Save();
 		options.ReloadValues(id);
 		}
+		} catch(System.FormatException) { LoadValues(); }
 	}
 
 	public void LoadValues(){
