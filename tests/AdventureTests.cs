@@ -461,6 +461,7 @@ public class AdventureTests
         s.Do("click adventure", "click yes");
         Assert.Equal("7th of Deepwinter, 1493", DateLine(s));
         s.Do("press Esc", "click tutorial");
+        Assert.Equal("Do you want to save?", s.Text("popup"));
         Assert.StartsWith("== Tutorial ==", s.Do("click yes"));
     }
 }

@@ -66,6 +66,7 @@ public class PopUp : MonoBehaviour
                 break;
                 case 3:
                 case 4:
+                case 5:
                     desc.text = "Do you want to save?";
                 break; 
             }
