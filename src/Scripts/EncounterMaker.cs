@@ -68,7 +68,7 @@ public class EncounterMaker : MonoBehaviour
         {
             if(this.text.text == "")
             {
-                int enc = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_4") + 3);
+                int enc = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_4") + 2 + PlayerPrefs.GetInt("generate_weird_enc", 1));
                 if(enc == PlayerPrefs.GetInt("encounter_amount_4") + 2 && PlayerPrefs.GetInt("generate_weird_enc", 1) == 1)
                 {
                     int w = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_5") + 1);
@@ -83,7 +83,7 @@ public class EncounterMaker : MonoBehaviour
             }
             else
             {
-                int enc = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_4") + 3);
+                int enc = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_4") + 2 + PlayerPrefs.GetInt("generate_weird_enc", 1));
                 if(enc == PlayerPrefs.GetInt("encounter_amount_4") + 2 && PlayerPrefs.GetInt("generate_weird_enc", 1) == 1)
                 {
                     int w = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_5") + 1);
@@ -102,7 +102,7 @@ public class EncounterMaker : MonoBehaviour
         {
             if(text == "")
             {
-                int enc = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_4") + 3);
+                int enc = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_4") + 2 + PlayerPrefs.GetInt("generate_weird_enc", 1));
                 if(enc == PlayerPrefs.GetInt("encounter_amount_4") + 2 && PlayerPrefs.GetInt("generate_weird_enc", 1) == 1)
                 {
                     int w = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_5") + 1);
@@ -117,7 +117,7 @@ public class EncounterMaker : MonoBehaviour
             }
             else
             {
-                int enc = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_4") + 3);
+                int enc = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_4") + 2 + PlayerPrefs.GetInt("generate_weird_enc", 1));
                 if(enc == PlayerPrefs.GetInt("encounter_amount_4") + 2 && PlayerPrefs.GetInt("generate_weird_enc", 1) == 1)
                 {
                     int w = Random.Range(1, PlayerPrefs.GetInt("encounter_amount_5") + 1);
