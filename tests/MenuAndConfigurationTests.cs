@@ -152,7 +152,8 @@ public class MenuAndConfigurationTests
             Assert.Equal("1.", s.Text("1"));
             Assert.Equal(hours, s.IsShown("hours"));
             Assert.Equal(tab.StartsWith("weird"), s.IsShown("weird"));
-            if (tab.StartsWith("weird"))
+            Assert.Equal(tab.StartsWith("weird"), s.Screen.Contains("\nweird: on\n"));
+            if (tab == "weird-encounters")
                 s.Do("toggle weird");
             s.Do("type entries 1", $"type 1 the {tab} one");
         }
@@ -174,6 +175,7 @@ public class MenuAndConfigurationTests
             any |= encounter != "";
             string rest = names.Aggregate(encounter, (text, name) => text.Replace(name, ""));
             Assert.True(encounter == "" || Regex.IsMatch(rest, @"^Party (encountered|is)( |and)*\.$"), encounter);
+            Assert.DoesNotContain("the weird-encounters one", encounter);
             Assert.True(hour % 3 == 0 || !encounter.Contains("the structures one") && !encounter.Contains("the weird-locales one") &&
                 !encounter.Contains("the monuments one"), $"hour {hour}: {encounter}");
         }

@@ -232,22 +232,22 @@ public class OptionConfigurer : MonoBehaviour
             {
                 if(structural == 1)
                 {
-                    if(PlayerPrefs.GetInt("generate_weird_str") == 1)
+                    if(PlayerPrefs.GetInt("generate_weird_str", 1) == 1)
                     {
                         toggle.isOn = true;
                     }
-                    else if(PlayerPrefs.GetInt("generate_weird_str") != 1)
+                    else if(PlayerPrefs.GetInt("generate_weird_str", 1) != 1)
                     {
                         toggle.isOn = false;
                     }
                 }
                 else if(structural == 2)
                 {
-                    if(PlayerPrefs.GetInt("generate_weird_enc") == 1)
+                    if(PlayerPrefs.GetInt("generate_weird_enc", 1) == 1)
                     {
                         toggle.isOn = true;
                     }
-                    else if(PlayerPrefs.GetInt("generate_weird_enc") != 1)
+                    else if(PlayerPrefs.GetInt("generate_weird_enc", 1) != 1)
                     {
                         toggle.isOn = false;
                     }
