@@ -401,7 +401,8 @@ public class AdventureTests
         Console.SetError(error);
         try { s.Do("type amount x", "click roll"); }
         finally { Console.SetError(stderr); }
-        Assert.Contains("DiceRoller: FormatException", error.ToString());
+        Assert.DoesNotContain("FormatException", error.ToString());
+        Assert.Equal("3", s.Field("amount").text);
         Assert.InRange(int.Parse(s.Text("dice")), 3, 18);
         Assert.StartsWith("== Adventure ==", s.Do("type amount 1", "click roll"));
         Assert.InRange(int.Parse(s.Text("dice")), 1, 6);

@@ -18,11 +18,11 @@ public class DiceRoller : MonoBehaviour
    }
    void SubmitAmount(string value)
     {
-        this.amount = int.Parse(value);
+        try { this.amount = int.Parse(value); } catch(System.FormatException) { amountIn.text = amount.ToString(); }
     }
     void SubmitSides(string value)
     {
-        this.sides = int.Parse(value);
+        try { this.sides = int.Parse(value); } catch(System.FormatException) { sidesIn.text = sides.ToString(); }
     }
    public void Roll()
    {
