@@ -54,6 +54,9 @@ public class AdventureTests
         s.Press("Q", 9);
         Assert.Equal("05:12:00", s.Text("date").Split('\n')[1]);
         Assert.EndsWith("5 hours, 12 minutes, and 0 seconds.", s.Text("total"));
+        s.Press("U", 11);
+        Assert.Equal("6th of Deepwinter, 1495", DateLine(s));
+        Assert.StartsWith("Total time travelled: 2 years, 0 months, 1 days", s.Text("total"));
     }
 
     [Fact]

@@ -86,7 +86,7 @@ public class DateMaker : MonoBehaviour
             container.month = 1;
             container.moonDay += 30;
             container.year += 1;
-            container.totalYears += 1;
+            container.totalMonths += 1;
             if(container.year % 4 == 0) container.isYearFour = true;
             else container.isYearFour = false;
 
