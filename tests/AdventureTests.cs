@@ -381,12 +381,13 @@ public class AdventureTests
     public void WaterDoubledWhenTheLowIsHot()
     {
         using var s = new Session();
-        s.Configure("click min-temperature", "type 1 60", "click max-temperature", "type 1 70");
-        s.Begin(0, (4, "1"), (5, "1"), (6, "1493"), (12, "4"));
+        s.Configure("click min-temperature", "type 1 60", "type 2 -10", "click max-temperature", "type 1 70", "type 2 -5");
+        s.Begin(0, (4, "30"), (5, "1"), (6, "1493"), (12, "4"));
         Assert.Equal("Party needs to use 4 rations of food and 8 gallons of water.", s.Text("food"));
-        s.Do("press C", "press C");
-        s.Press("Y");
-        Assert.Equal("Party needs to use 4 rations of food and 8 gallons of water.\n4 party member(s) suffer from hunger\n3 party member(s) suffer from thirst", s.Text("food"));
+        s.Do("press C", "press C", "press S");
+        s.Restart();
+        s.Do("click adventure", "click yes", "press Y");
+        Assert.Equal("Party needs to use 4 rations of food and 4 gallons of water.\n4 party member(s) suffer from hunger\n3 party member(s) suffer from thirst", s.Text("food"));
     }
 
     [Fact]

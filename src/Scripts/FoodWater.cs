@@ -10,6 +10,7 @@ public class FoodWater : MonoBehaviour
     public int waterLeft;
     public bool hasSet;
     public bool changeDay;
+    public bool waterDoubled;
     void Start()
     {
         SetFood();
@@ -33,10 +34,11 @@ public class FoodWater : MonoBehaviour
         if(changeDay && !hasSet)
         {
             foodLeft = foodAmount;
-            waterLeft = waterAmount;
+            waterLeft = waterDoubled ? waterAmount / 2 : waterAmount;
             foodAmount = PlayerPrefs.GetInt("party_size", 0);
             waterAmount = PlayerPrefs.GetInt("party_size", 0);
-            if(container.temperatureMin >= 25) waterAmount *= 2;
+            waterDoubled = container.temperatureMin >= 25;
+            if(waterDoubled) waterAmount *= 2;
             hasSet = true;
         }
         if(!changeDay) hasSet = false;
@@ -45,8 +47,7 @@ public class FoodWater : MonoBehaviour
             text.text = "Party needs to use " + foodAmount + " rations of food and " + waterAmount + " gallons of water.";
         }
         if(foodLeft != 0) text.text += "\n" + foodLeft + " party member(s) suffer from hunger";
-        if(waterLeft != 0 && container.temperatureMin >= 25) text.text += "\n" + waterLeft / 2 + " party member(s) suffer from thirst";
-        else  if(waterLeft != 0 && container.temperatureMin < 25) text.text += "\n" + waterLeft + " party member(s) suffer from thirst"; 
+        if(waterLeft != 0) text.text += "\n" + waterLeft + " party member(s) suffer from thirst";
         if(foodAmount == 0 && waterAmount == 0) text.text = "";
     }
 }

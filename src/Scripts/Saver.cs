@@ -171,6 +171,7 @@ public class Saver : MonoBehaviour
         foodWater.foodLeft = PlayerPrefs.GetInt("food_left", 0);
         foodWater.waterLeft = PlayerPrefs.GetInt("water_left", 0);
         foodWater.waterAmount = PlayerPrefs.GetInt("water_amount", 0);
+        foodWater.waterDoubled = PlayerPrefs.GetInt("water_doubled", 0) == 1;
     }
 
     public void Save()
@@ -304,6 +305,7 @@ public class Saver : MonoBehaviour
         PlayerPrefs.SetInt("food_left", foodWater.foodLeft);
         PlayerPrefs.SetInt("water_left", foodWater.waterLeft);
         PlayerPrefs.SetInt("water_amount", foodWater.waterAmount);
+        PlayerPrefs.SetInt("water_doubled", foodWater.waterDoubled ? 1 : 0);
 
 
         PlayerPrefs.Save();
