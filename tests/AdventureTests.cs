@@ -418,6 +418,7 @@ public class AdventureTests
         using var s = new Session();
         s.Begin(0, (4, "5"), (5, "1"), (6, "1493"), (12, "4"));
         s.Do("toggle outside", "press Y", "press R", "press Z");
+        s.Script<WeatherMaker>().windChange = 1.3f;
         string saved = s.Press("S");
         s.Do("toggle outside", "press Y", "press T", "press C", "press W");
         Assert.NotEqual(saved, s.Screen);
@@ -426,6 +427,7 @@ public class AdventureTests
         s.Do("click adventure");
         Assert.Equal("Do you want to load previous session?", s.Text("popup"));
         Assert.Equal(saved, s.Do("click yes"));
+        Assert.InRange(s.Script<WeatherMaker>().windChange, 1.29f, 1.31f);
     }
 
     [Fact]

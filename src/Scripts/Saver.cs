@@ -138,7 +138,7 @@ public class Saver : MonoBehaviour
         weatherMaker.temperatureChange = PlayerPrefs.GetFloat("temperature_change", 0);
         weatherMaker.humidityChange = PlayerPrefs.GetFloat("humidity_change", 0);
         weatherMaker.visibilityChange = PlayerPrefs.GetFloat("visibility_change", 0);
-        weatherMaker.humidityChange = PlayerPrefs.GetFloat("humidity_change", 0);
+        weatherMaker.windChange = PlayerPrefs.GetFloat("wind_change", 1);
 
         //Encounter Maker
         encounter.encMod = PlayerPrefs.GetInt("encounter_mod", 0);
@@ -275,7 +275,7 @@ public class Saver : MonoBehaviour
         PlayerPrefs.SetFloat("temperature_change", weatherMaker.temperatureChange);
         PlayerPrefs.SetFloat("humidity_change", weatherMaker.humidityChange);
         PlayerPrefs.SetFloat("visibility_change", weatherMaker.visibilityChange);
-        PlayerPrefs.SetFloat("humidity_change", weatherMaker.humidityChange);
+        PlayerPrefs.SetFloat("wind_change", weatherMaker.windChange);
         
         //EncounterMaker
         if (encounter.isTravelling == true)
