@@ -244,6 +244,20 @@ public class AdventureTests
     }
 
     [Fact]
+    public void FrontsMoveOnceAnHourAndMeetTheCentreAcrossNorth()
+    {
+        using var s = new Session();
+        s.Begin(0, (4, "1"), (5, "1"), (6, "1493"));
+        var w = s.Script<WeatherMaker>();
+        var c = s.Script<MainContainer>();
+        c.frontDiameter = 360 / Mathf.PI;
+        (w.inProgress, w.coldFrontAngle, w.warmFrontAngle, w.coldSpeedKm, w.warmSpeedKm) = (true, 180, 0, 2, 1);
+        s.Press("Y");
+        Assert.InRange(w.coldFrontAngle, 131.9f, 132.1f);
+        Assert.InRange(w.warmFrontAngle, 335.9f, 336.1f);
+    }
+
+    [Fact]
     public void PrecipitationKindFollowsTemperature()
     {
         using var s = new Session();

@@ -352,16 +352,6 @@ public class WeatherMaker : MonoBehaviour
                     container.sunsetHours++;
                 }
 
-                if (inProgress)
-                {
-                    for (int i = 0; i < hourChange; i++)
-                    {
-                        CountFrontAngle();
-                        if (container.hour != 17 && container.hour != 5)
-                            ChangeWeather(false, false);
-                        EndWeather();
-                    }
-                }
                 hasRolledDay = true;
             }
         }
