@@ -255,6 +255,15 @@ public class AdventureTests
         s.Press("Y");
         Assert.InRange(w.coldFrontAngle, 131.9f, 132.1f);
         Assert.InRange(w.warmFrontAngle, 335.9f, 336.1f);
+        (w.coldSpeedKm, w.warmSpeedKm) = (0, 0);
+        var borders = new[] { (2f, 200f, 355, 0.7f, 1.2f), (352f, 200f, 5, 1f, 1.1f), (180f, 2f, 355, 1.2f, 1f), (180f, 8f, 355, 1.1f, 0.85f) };
+        foreach (var (cold, warm, centre, temperature, wind) in borders)
+        {
+            (w.coldFrontAngle, w.warmFrontAngle, c.centerAngle, w.temperatureChange, w.windChange) = (cold, warm, centre, 1, 1);
+            s.Press("R");
+            Assert.InRange(w.temperatureChange, temperature - 0.01f, temperature + 0.01f);
+            Assert.InRange(w.windChange, wind - 0.01f, wind + 0.01f);
+        }
     }
 
     [Fact]

@@ -494,12 +494,12 @@ public class WeatherMaker : MonoBehaviour
             }
             else if ((coldFrontAngle - 10) < 0)
             {
-                if (container.centerAngle <= (coldFrontAngle + 10) || container.centerAngle >= (360 - coldFrontAngle))
+                if (container.centerAngle <= (coldFrontAngle + 10) || container.centerAngle >= (350 + coldFrontAngle))
                     return (1);
             }
 
             //on a section
-            if ((coldFrontAngle + 90) > 360 && container.centerAngle <= (coldFrontAngle - 270) && container.centerAngle >= (360 - coldFrontAngle))
+            if ((coldFrontAngle + 90) > 360 && container.centerAngle <= (coldFrontAngle - 270) && container.centerAngle >= (coldFrontAngle - 350))
                 return (2);
             else if ((coldFrontAngle + 90) > 360 && (coldFrontAngle + 10) < 360)
             {
@@ -523,11 +523,11 @@ public class WeatherMaker : MonoBehaviour
             }
             else if ((warmFrontAngle - 10) < 0)
             {
-                if (container.centerAngle <= (warmFrontAngle + 10) || container.centerAngle >= (360 - warmFrontAngle))
+                if (container.centerAngle <= (warmFrontAngle + 10) || container.centerAngle >= (350 + warmFrontAngle))
                     return (1);
             }
 
-            if ((warmFrontAngle - 90) < 0 && (warmFrontAngle - 10) < 0 && container.centerAngle <= (360 - warmFrontAngle) && container.centerAngle >= (280 - warmFrontAngle))
+            if ((warmFrontAngle - 90) < 0 && (warmFrontAngle - 10) < 0 && container.centerAngle <= (350 + warmFrontAngle) && container.centerAngle >= (270 + warmFrontAngle))
                 return (2);
             else if ((warmFrontAngle - 90) < 0 && (warmFrontAngle - 10) > 0)
             {
