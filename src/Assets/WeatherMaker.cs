@@ -752,9 +752,9 @@ public class WeatherMaker : MonoBehaviour
 
             if (container.temperatureMin > 0 && container.temperatureMax > 0)
             {
-                if (container.windSpeed > 25 && !stormy)
+                if (container.windSpeed >= 25 && !stormy)
                     container.fall = 2;
-                else if (container.windSpeed > 25 && stormy)
+                else if (container.windSpeed >= 25 && stormy)
                     container.fall = 8;
                 else if (container.windSpeed < 25 && !stormy)
                     container.fall = 1;
@@ -763,20 +763,20 @@ public class WeatherMaker : MonoBehaviour
             }
             else if (container.temperatureMin <= 0 && container.temperatureMax > 0)
             {
-                if (container.windSpeed > 25 && !stormy)
+                if (container.windSpeed >= 25 && !stormy)
                     container.fall = 2;
-                else if (container.windSpeed > 25 && stormy)
+                else if (container.windSpeed >= 25 && stormy)
                     container.fall = 5;
                 else if (container.windSpeed < 25 && !stormy)
                     container.fall = 1;
                 else if (container.windSpeed < 25 && stormy)
                     container.fall = 6;
             }
-            else if (container.temperatureMin <= 0 && container.temperatureMax < 0)
+            else if (container.temperatureMin <= 0 && container.temperatureMax <= 0)
             {
-                if (container.windSpeed > 25 && !stormy)
+                if (container.windSpeed >= 25 && !stormy)
                     container.fall = 4;
-                else if (container.windSpeed > 25 && stormy)
+                else if (container.windSpeed >= 25 && stormy)
                     container.fall = 5;
                 else if (container.windSpeed < 25 && !stormy)
                     container.fall = 3;
